@@ -172,8 +172,8 @@ public class GunScript : MonoBehaviour {
     private void AddBullet(bool square)
     {
         GameObject b = bulletPool[0];
-        b.GetComponent<BulletScript>().Init(square, spawnPos.position, transform.rotation);
         b.SetActive(true);
+        b.GetComponent<BulletScript>().Init(square, spawnPos.position, transform.rotation);
         // Moved to the active list; Update returns it to the pool once it deactivates.
         bulletPool.Remove(b);
         activeBullets.Add(b);
