@@ -91,7 +91,7 @@ public class GunScript : MonoBehaviour {
         // the player.
         int depth = Mathf.RoundToInt(player.transform.position.y * -100);
         //this is awful but it works so its okay
-        if(mouse.z > 20 && mouse.z < 160)
+        if(transform.rotation.eulerAngles.z > 20 && transform.rotation.eulerAngles.z < 160)
             sprRender.sortingOrder = depth - 1;
         else
             sprRender.sortingOrder = depth + 1;
