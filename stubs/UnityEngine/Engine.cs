@@ -163,7 +163,8 @@ namespace UnityEngine
         // Centres nearer than the sum of the radii, each times its object's largest scale.
         static bool Overlap(CircleCollider2D a, CircleCollider2D b)
         {
-            Vector2 apart = (Vector2)a.transform.position - (Vector2)b.transform.position;
+            Vector3 apart = a.transform.position - b.transform.position;
+            apart.z = 0;
             return apart.magnitude < a.radius * Largest(a.transform.localScale) + b.radius * Largest(b.transform.localScale);
         }
 
