@@ -10,6 +10,7 @@ public class EnemyScript : MonoBehaviour {
     new Rigidbody2D rigidbody;
     Animator anim;
     public float speed = 12;
+    float normalSpeed;
     private int hp = 2;
     Vector3 knockback;
     public bool isBox = true;
@@ -34,6 +35,11 @@ public class EnemyScript : MonoBehaviour {
         anim = GetComponentInChildren<Animator>();
 
         cosSpeed = Random.Range(1f, 2.5f);
+
+        // A reused enemy may have been large, so it starts again from the speed it was made with.
+        if (normalSpeed == 0)
+            normalSpeed = speed;
+        speed = normalSpeed;
 
         // About 10% of spawns are large, slow and take three hits. Triangles get an extra 1.4x, so
         // their scale is 2.8.

@@ -145,6 +145,8 @@ public class GunScript : MonoBehaviour {
 
             Vector3 kb = new Vector3();
             kb = transform.position - mouse;
+            // The mouse's world z is the camera's depth, so only x and y give the direction.
+            kb.z = 0;
             kb.Normalize();
             // Recoil pushes the player away from the mouse with a strength of knockBack.
             kb *= knockBack;

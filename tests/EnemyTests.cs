@@ -69,6 +69,12 @@ public class EnemyTests
         Assert.True(large.GetComponentInChildren<SpriteRenderer>().enabled);
         Game.Hit(large, large.isBox);
         Assert.False(large.GetComponentInChildren<SpriteRenderer>().enabled);
+
+        // Repooled and sent again as a normal enemy, it has its normal speed back.
+        Game.Run(2.1f);
+        Game.Find<SpawnScript>().SpawnEnemy(enemy);
+        Assert.True(large.gameObject.activeSelf && large.transform.localScale.x < 2);
+        Assert.Equal(12, large.speed);
     }
 
     [Fact]
