@@ -143,8 +143,7 @@ public class GunScript : MonoBehaviour {
         {
             shootTimer = 0;
 
-            Vector3 kb = new Vector3();
-            kb = transform.position - mouse;
+            Vector3 kb = transform.position - mouse;
             // The mouse's world z is the camera's depth, so only x and y give the direction.
             kb.z = 0;
             kb.Normalize();
